@@ -67,6 +67,7 @@ public class ParticleCueManager : MonoBehaviour
         else
         {
             Debug.Log("Ten objects have had the cue.");
+            if (gameTimer != null) gameTimer.EndRun();
         }
     }
 

@@ -71,6 +71,7 @@ public class SphereCueManager : MonoBehaviour
         else
         {
             Debug.Log("All objects have had the cue.");
+            if (gameTimer != null) gameTimer.EndRun();
             // currentObject was already cleared in HideCueAndMoveToNext, so this only matters if
             // reached otherwise.
             if (currentObject != null)
