@@ -59,7 +59,8 @@ public class CueRunTests : SceneTest
         Assert.Single(second.GetComponent<Renderer>().materials);
         Assert.Contains(boxes.Except(new[] { first, second }), manager.IsCueOnObject);
         Host.Run(5.5f); // the last cue is missed too, and the run ends
-        timer.EndRun();
+        Assert.Single(SaveManager.LoadAll().runs);
+        timer.EndRun(); // a second end saves nothing
 
         PlayerData run = Assert.Single(SaveManager.LoadAll().runs);
         Assert.Equal(("Highlight", 7, 1, 1, 2, 2), (run.cueType, run.userID, run.correctClicks, run.wrongClicks, run.totalClicks, run.missedObjects));
