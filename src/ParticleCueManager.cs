@@ -8,21 +8,21 @@ using UnityEngine;
 /// </summary>
 public class ParticleCueManager : MonoBehaviour
 {
-    public ParticleSystem ParticleCue; // ✅ Exposed Inspector variable
+    public ParticleSystem ParticleCue; // Exposed Inspector variable
     public GameObject[] objectsToHighlight;
     private List<GameObject> availableObjects;
     private static int intensityIndex = 0;
     private GameObject currentObject;
-    private GameTimer gameTimer; // ✅ Add reference to GameTimer
+    private GameTimer gameTimer; // Add reference to GameTimer
     private Coroutine autoHideCoroutine;
 
     void Start()
     {
         availableObjects = new List<GameObject>(objectsToHighlight);
-        gameTimer = FindObjectOfType<GameTimer>(); // ✅ Get reference to GameTimer
+        gameTimer = FindObjectOfType<GameTimer>(); // Get reference to GameTimer
         if (gameTimer != null)
         {
-            gameTimer.SetCueType("Particle"); // ✅ Specify the cue type
+            gameTimer.SetCueType("Particle"); // Specify the cue type
         }
 
         // Cues stop while two objects remain unpicked, so a list of N objects shows N-2 cues;
@@ -31,7 +31,7 @@ public class ParticleCueManager : MonoBehaviour
         {
             // Start colour must be set before Play in MoveCueToObject; this reads gameTimer
             // without a null check.
-            ApplyCueSettings(); // ✅ Ensure settings are applied before moving
+            ApplyCueSettings(); // Ensure settings are applied before moving
             GameObject firstSelection = GetRandomObject();
             MoveCueToObject(firstSelection);
         }
@@ -119,7 +119,7 @@ public class ParticleCueManager : MonoBehaviour
 
             Color cueColor = gameTimer.currentCueColor;
             Debug.Log($"particle color {cueColor.ToString()}");
-            // ✅ Use gameTimer.alpha directly without dividing by 255
+            // Use gameTimer.alpha directly without dividing by 255
             cueColor.a = gameTimer.alpha;
             Debug.Log($"🎨 Applying particle transparency: {cueColor.a}");
             particleMainModule.startColor = new ParticleSystem.MinMaxGradient(cueColor);

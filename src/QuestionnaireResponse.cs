@@ -36,7 +36,7 @@ public class QuestionManager : MonoBehaviour
 
     void Start()
     {
-        // ✅ Hook up submit button
+        // Hook up submit button
         submitButton.onClick.AddListener(SubmitResponses);
     }
 
@@ -53,7 +53,7 @@ public class QuestionManager : MonoBehaviour
         {
             Toggle selected = null;
 
-            // ✅ Find selected toggle in the group
+            // Find selected toggle in the group
             foreach (var toggle in question.toggleGroup.ActiveToggles())
             {
                 selected = toggle;
@@ -62,7 +62,7 @@ public class QuestionManager : MonoBehaviour
 
             if (selected != null)
             {
-                // ✅ Get the TextMeshProUGUI inside the selected toggle
+                // Get the TextMeshProUGUI inside the selected toggle
                 TextMeshProUGUI tmpText = selected.GetComponentInChildren<TextMeshProUGUI>();
 
                 int value;
@@ -84,10 +84,10 @@ public class QuestionManager : MonoBehaviour
             }
         }
 
-        // ✅ Convert to JSON
+        // Convert to JSON
         string json = JsonUtility.ToJson(response);
 
-        // ✅ Save outside Unity's Assets folder
+        // Save outside Unity's Assets folder
         string path = Path.Combine(Application.dataPath, "../questionnaire_log.jsonl");
 
         // Appending keeps earlier responses; each line is a separate JSON object.

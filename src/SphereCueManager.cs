@@ -14,17 +14,17 @@ public class SphereCueManager : MonoBehaviour
 
     public Material highlightMaterial;
     private Material originalMaterial;
-    private GameTimer gameTimer; // ✅ Add reference to GameTimer
+    private GameTimer gameTimer; // Add reference to GameTimer
     private Coroutine autoHideCoroutine;
     private Dictionary<Renderer, Material> overlayedMaterials = new Dictionary<Renderer, Material>();
 
     void Start()
     {
         availableObjects = new List<GameObject>(objectsToHighlight);
-        gameTimer = FindObjectOfType<GameTimer>(); // ✅ Get reference to GameTimer
+        gameTimer = FindObjectOfType<GameTimer>(); // Get reference to GameTimer
         if (gameTimer != null)
         {
-            gameTimer.SetCueType("Highlight"); // ✅ Specify the cue type
+            gameTimer.SetCueType("Highlight"); // Specify the cue type
         }
 
         // Same N-2 rule as the particle cue: cueing stops while two objects remain.
@@ -94,20 +94,20 @@ public class SphereCueManager : MonoBehaviour
     {
         if (target == null) return;
 
-        // **✅ Ensure the previous object’s overlay is removed before applying a new one**
+        // Ensure the previous object’s overlay is removed before applying a new one
         if (currentObject != null)
         {
             // Prevents overlays stacking when a new target is set without a hide.
             RemoveOverlay(currentObject.GetComponent<Renderer>());
         }
 
-        // **✅ Set new target object**
+        // Set new target object
         currentObject = target;
 
-        // **✅ Apply new highlight effect**
+        // Apply new highlight effect
         ApplyCueSettings(target);
 
-        // **✅ Ensure only one auto-hide coroutine runs at a time**
+        // Ensure only one auto-hide coroutine runs at a time
         if (autoHideCoroutine != null)
         {
             StopCoroutine(autoHideCoroutine);
@@ -121,16 +121,16 @@ public class SphereCueManager : MonoBehaviour
         Renderer rend = target.GetComponent<Renderer>();
         if (rend == null) return;
 
-        // **✅ Create a new instance of the highlight material for this specific object**
+        // Create a new instance of the highlight material for this specific object
         Material overlayMaterial = new Material(highlightMaterial);
 
-        // **Set color & transparency for the new overlay**
+        // Set color & transparency for the new overlay
         SetCueColorAndTransparency(overlayMaterial);
 
-        // **✅ Store the overlay in a dictionary**
+        // Append the overlay to the renderer's materials
         AddOverlay(rend, overlayMaterial);
 
-        // **✅ Track assigned materials**
+        // Track assigned materials
         overlayedMaterials[rend] = overlayMaterial;
     }
 
@@ -142,13 +142,13 @@ public class SphereCueManager : MonoBehaviour
     {
         if (gameTimer != null)
         {
-            // ✅ Get the assigned overlay color from GameTimer
+            // Get the assigned overlay color from GameTimer
             Color cueColor = gameTimer.currentCueColor;
 
-            // ✅ Ensure transparency is properly applied
+            // Ensure transparency is properly applied
             cueColor.a = Mathf.Clamp01(gameTimer.alpha);
 
-            // ✅ Apply color and transparency to the material
+            // Apply color and transparency to the material
             overlayMaterial.SetColor("_OverlayColor", cueColor);
 
             Debug.Log($"🎨 Applying color: {cueColor} to the highlight material.");
@@ -183,7 +183,7 @@ public class SphereCueManager : MonoBehaviour
         {
             if (materials[i].shader == highlightMaterial.shader)
             {
-                materials.RemoveAt(i); // **Remove the overlay from Unity**
+                materials.RemoveAt(i); // Remove the overlay from Unity
                 removed = true;
                 Debug.Log($"🧹 Removed overlay from {renderer.gameObject.name} at index {i}.");
             }
