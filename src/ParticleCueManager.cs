@@ -29,8 +29,7 @@ public class ParticleCueManager : MonoBehaviour
         // three or fewer shows at most one.
         if (availableObjects.Count > 2)
         {
-            // Start colour must be set before Play in MoveCueToObject; this reads gameTimer
-            // without a null check.
+            // Start colour must be set before Play in MoveCueToObject.
             ApplyCueSettings(); // Ensure settings are applied before moving
             GameObject firstSelection = GetRandomObject();
             MoveCueToObject(firstSelection);
@@ -51,6 +50,7 @@ public class ParticleCueManager : MonoBehaviour
 
         // Stopping here leaves the system parented to the old object until the next move.
         ParticleCue.Stop();
+        currentObject = null;
         StartCoroutine(ShowCueOnNextObject());
     }
 
@@ -113,7 +113,7 @@ public class ParticleCueManager : MonoBehaviour
 
     private void ApplyCueSettings()
     {
-        if (ParticleCue != null)
+        if (ParticleCue != null && gameTimer != null)
         {
             var particleMainModule = ParticleCue.main;
 

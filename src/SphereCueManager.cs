@@ -183,6 +183,7 @@ public class SphereCueManager : MonoBehaviour
         {
             if (materials[i].shader == highlightMaterial.shader)
             {
+                Destroy(materials[i]);
                 materials.RemoveAt(i); // Remove the overlay from Unity
                 removed = true;
                 Debug.Log($"🧹 Removed overlay from {renderer.gameObject.name} at index {i}.");

@@ -18,6 +18,11 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
             GameObject.scene.SelectMany(g => g.components).OfType<T>().ToArray();
+
+        // src/ destroys only materials, which hold no engine memory here, so nothing is freed.
+        public static void Destroy(Object obj)
+        {
+        }
     }
 
     public class GameObject : Object

@@ -86,10 +86,11 @@ public class CueRunTests : SceneTest
 
         Host.Run(5.1f); // timed out, the next cue not yet shown
         Assert.False(particles.isPlaying);
+        Click(cued.gameObject); // no longer cued: a wrong click
         Host.Run(5.5f); // the second and last cue times out too
 
         PlayerData run = Assert.Single(SaveManager.LoadAll().runs);
-        Assert.Equal(("Particle", 2, 0), (run.cueType, run.missedObjects, run.totalClicks));
+        Assert.Equal(("Particle", 2, 0, 1), (run.cueType, run.missedObjects, run.correctClicks, run.wrongClicks));
     }
 
     [Fact]

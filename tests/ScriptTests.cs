@@ -95,6 +95,16 @@ public class ScriptTests : SceneTest
     }
 
     [Fact]
+    public void ParticleCueIsShownInASceneWithoutATimer()
+    {
+        ParticleCueManager manager = new GameObject("Cues").AddComponent<ParticleCueManager>();
+        manager.objectsToHighlight = new[] { new GameObject("A"), new GameObject("B"), new GameObject("C") };
+        manager.ParticleCue = new GameObject("Particles").AddComponent<ParticleSystem>();
+        Host.Frame();
+        Assert.True(manager.ParticleCue.isPlaying);
+    }
+
+    [Fact]
     public void QuestionnaireAppendsTheSelectedLabelsOrMinusOne()
     {
         QuestionManager manager = new GameObject("Questionnaire").AddComponent<QuestionManager>();
